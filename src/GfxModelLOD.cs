@@ -1,0 +1,195 @@
+using System;
+using System.Runtime.InteropServices;
+using System.IO;
+using FableMod.Script;
+
+namespace FableMod.Gfx.Integration
+{
+	public unsafe partial class GfxModelLOD : IDisposable
+	{
+		internal CompiledModel* m_CompiledModel;
+		private bool m_CompiledSynced;
+		private D3DXEXTENDEDFRAME* m_SceneRoot;
+		private NativeNode* m_pNode;
+
+		#region Constructors & destructors
+
+		~GfxModelLOD()
+		{
+			Dispose(false);
+		}
+
+		#endregion
+
+		#region Init & Modified
+
+		public void DestroyCompiledModel()
+		{
+			// Nulling the pointer after delete makes repeated calls no-ops.
+			if (m_CompiledModel != null)
+			{
+				CompiledModel* ptr = m_CompiledModel;
+				NativeMethods.DestructCompiledModel(ptr);
+				NativeMethods.Delete(ptr);
+				m_CompiledModel = null;
+			}
+		}
+
+		#endregion
+
+		#region Destroy frames
+
+		public void DestroyFrames()
+		{
+			if (m_SceneRoot != null)
+			{
+				// The frame is released before it is destructed and deleted. Clearing the field
+				// lets the next export or build recreate it.
+				NativeMethods.ReleaseFrame(m_SceneRoot);
+				D3DXEXTENDEDFRAME* ptr = m_SceneRoot;
+				if (ptr != null)
+				{
+					NativeMethods.DestructFrame(ptr);
+					NativeMethods.Delete(ptr);
+				}
+				m_SceneRoot = null;
+			}
+		}
+
+		#endregion
+
+		#region Save methods
+
+		public void Save(sbyte* data, uint* length)
+		{
+			NativeMethods.SaveCompiledModel(m_CompiledModel, data, (int*)length);
+		}
+
+		#endregion
+
+		#region Export methods
+
+		public void ExportX(string fileName)
+		{
+			// Frames are built from the compiled model on first use and reused after that.
+			if (m_SceneRoot == null)
+			{
+				CreateFrameFromCompiled();
+			}
+			GfxBaseModel.ExportToX(fileName, m_SceneRoot);
+
+			// Keeps the trailing separator, so "out\model.x" gives "out\" for the textures.
+			string dirName = fileName.Substring(0, fileName.Length - Path.GetFileName(fileName).Length);
+			ExportTextures(dirName);
+		}
+
+		#endregion
+
+		#region Properties
+
+		#region MaterialCount
+
+		public int MaterialCount
+		{
+			get
+			{
+				return *(int*)((byte*)m_CompiledModel + 75);
+			}
+		}
+
+		#endregion
+
+		#region Materials
+
+		[System.Runtime.CompilerServices.IndexerName("Materials")]
+		public Material this[uint index]
+		{
+			get
+			{
+				CompiledModel* ptr = m_CompiledModel;
+				// Indexes at or past the material count return null.
+				if (index < (uint)*(int*)((byte*)ptr + 75))
+				{
+					// Entries are 41 apart from the base read at offset 164, so index 2 gives base
+					// plus 82.
+					return new Material((int)(index * 41u) + *(int*)((byte*)ptr + 164));
+				}
+				return null;
+			}
+		}
+
+		public Material AddMaterial(uint id)
+		{
+			int result = NativeMethods.AddCompiledMaterial(m_CompiledModel, id);
+
+			return new Material(result);
+		}
+
+		public void RemoveMaterial(uint id)
+		{
+			NativeMethods.RemoveCompiledMaterial(m_CompiledModel, id);
+		}
+
+		#endregion
+
+		#region SubMeshCount
+
+		public int SubMeshCount
+		{
+			get
+			{
+				CompiledModel* ptr = m_CompiledModel;
+				return *(int*)((byte*)ptr + 79);
+			}
+		}
+
+		#endregion
+
+		#endregion
+
+		#region Public members
+
+		public void BuildGfx(Node* pRoot)
+		{
+			if (m_SceneRoot == null)
+			{
+				CreateFrameFromCompiled();
+			}
+			GfxBaseModel.BuildGfx(m_SceneRoot, pRoot);
+		}
+
+		#endregion
+
+		#region Private members
+
+		private Texture* FindTexture(uint id)
+		{
+			GfxTexture texture = GfxManager.GetTextureManager().Get(id);
+			if (texture != null)
+			{
+				return texture.GetBaseTexture();
+			}
+			return null;
+		}
+
+		#endregion
+
+		#region IDisposable Members
+
+		/// <summary>
+		/// Destroy runs whether called from Dispose or the finalizer.
+		/// </summary>
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			Destroy();
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		#endregion
+	}
+}
