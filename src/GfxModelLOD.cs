@@ -14,6 +14,14 @@ namespace FableMod.Gfx.Integration
 
 		#region Constructors & destructors
 
+		/// <summary>
+		/// Makes the compiled model from the bytes that Save writes.
+		/// </summary>
+		public GfxModelLOD(sbyte* data, int length)
+		{
+			m_CompiledModel = NativeMethods.LoadCompiledModel(data, length);
+		}
+
 		~GfxModelLOD()
 		{
 			Dispose(false);
@@ -22,6 +30,12 @@ namespace FableMod.Gfx.Integration
 		#endregion
 
 		#region Init & Modified
+
+		public void Destroy()
+		{
+			DestroyFrames();
+			DestroyCompiledModel();
+		}
 
 		public void DestroyCompiledModel()
 		{
@@ -161,6 +175,27 @@ namespace FableMod.Gfx.Integration
 		#endregion
 
 		#region Private members
+
+		private void CreateFrameFromCompiled()
+		{
+			m_SceneRoot = NativeMethods.CreateFrameFromCompiled(m_CompiledModel);
+		}
+
+		/// <summary>
+		/// Saves each material's texture as "[id].dds"; ids with no texture are skipped.
+		/// </summary>
+		private void ExportTextures(string dirName)
+		{
+			for (int i = 0; i < MaterialCount; ++i)
+			{
+				uint id = NativeMethods.GetCompiledMaterialTexture(m_CompiledModel, i);
+				Texture* texture = FindTexture(id);
+				if (texture != null)
+				{
+					NativeMethods.SaveTexture(texture, dirName + id + ".dds");
+				}
+			}
+		}
 
 		private Texture* FindTexture(uint id)
 		{

@@ -106,6 +106,25 @@ namespace FableMod.Gfx.Integration
 
 		#region Operations
 
+		/// <summary>
+		/// Loads the map's terrain at its insertion coordinates.
+		/// </summary>
+		public void Create(String name, LEVFile lev, float x, float y)
+		{
+			m_Name = name;
+			m_Lev = lev;
+			m_pTerrain = NativeMethods.CreateTerrain(x, y);
+		}
+
+		public void Destroy()
+		{
+			if (m_pTerrain != null)
+			{
+				NativeMethods.DestroyTerrain(m_pTerrain);
+				m_pTerrain = null;
+			}
+		}
+
 		#endregion
 
 		#region NIMP

@@ -1,0 +1,9 @@
+namespace FableMod.Gfx.Integration
+{
+	/// <summary>
+	/// A model, as themes and buildings hold it.
+	/// </summary>
+	public class GfxModel
+	{
+	}
+}
