@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.IO;
 using FableMod.Script;
 
@@ -42,9 +41,8 @@ namespace FableMod.Gfx.Integration
 			// Nulling the pointer after delete makes repeated calls no-ops.
 			if (m_CompiledModel != null)
 			{
-				CompiledModel* ptr = m_CompiledModel;
-				NativeMethods.DestructCompiledModel(ptr);
-				NativeMethods.Delete(ptr);
+				NativeMethods.DestructCompiledModel(m_CompiledModel);
+				NativeMethods.Delete(m_CompiledModel);
 				m_CompiledModel = null;
 			}
 		}
@@ -60,12 +58,8 @@ namespace FableMod.Gfx.Integration
 				// The frame is released before it is destructed and deleted. Clearing the field
 				// lets the next export or build recreate it.
 				NativeMethods.ReleaseFrame(m_SceneRoot);
-				D3DXEXTENDEDFRAME* ptr = m_SceneRoot;
-				if (ptr != null)
-				{
-					NativeMethods.DestructFrame(ptr);
-					NativeMethods.Delete(ptr);
-				}
+				NativeMethods.DestructFrame(m_SceneRoot);
+				NativeMethods.Delete(m_SceneRoot);
 				m_SceneRoot = null;
 			}
 		}
@@ -120,13 +114,12 @@ namespace FableMod.Gfx.Integration
 		{
 			get
 			{
-				CompiledModel* ptr = m_CompiledModel;
 				// Indexes at or past the material count return null.
-				if (index < (uint)*(int*)((byte*)ptr + 75))
+				if (index < (uint)*(int*)((byte*)m_CompiledModel + 75))
 				{
 					// Entries are 41 apart from the base read at offset 164, so index 2 gives base
 					// plus 82.
-					return new Material((int)(index * 41u) + *(int*)((byte*)ptr + 164));
+					return new Material((int)(index * 41u) + *(int*)((byte*)m_CompiledModel + 164));
 				}
 				return null;
 			}
@@ -134,9 +127,7 @@ namespace FableMod.Gfx.Integration
 
 		public Material AddMaterial(uint id)
 		{
-			int result = NativeMethods.AddCompiledMaterial(m_CompiledModel, id);
-
-			return new Material(result);
+			return new Material(NativeMethods.AddCompiledMaterial(m_CompiledModel, id));
 		}
 
 		public void RemoveMaterial(uint id)
@@ -152,8 +143,7 @@ namespace FableMod.Gfx.Integration
 		{
 			get
 			{
-				CompiledModel* ptr = m_CompiledModel;
-				return *(int*)((byte*)ptr + 79);
+				return *(int*)((byte*)m_CompiledModel + 79);
 			}
 		}
 
@@ -214,7 +204,7 @@ namespace FableMod.Gfx.Integration
 		/// <summary>
 		/// Destroy runs whether called from Dispose or the finalizer.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			Destroy();
 		}
