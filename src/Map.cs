@@ -127,7 +127,7 @@ namespace FableMod.Gfx.Integration
 
 		#endregion
 
-		#region NIMP
+		#region IDisposable Members
 
 		protected virtual void Dispose(bool disposing)
 		{
