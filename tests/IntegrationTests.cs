@@ -85,7 +85,7 @@ namespace FableMod.Gfx.Tests
 			model.ExportX(Path.Combine(dir, "model.x"));
 			string text = File.ReadAllText(Path.Combine(dir, "model.x"));
 			Assert.StartsWith("xof 0303txt 0032", text);
-			Assert.Equal(3, text.Split(new[] { "Frame" }, 0).Length);
+			Assert.Equal(3, text.Split(new[] { "Frame" }, System.StringSplitOptions.None).Length);
 			Assert.Equal(new byte[] { 9, 8, 7 }, File.ReadAllBytes(Path.Combine(dir, "7.dds")));
 			Assert.Equal(2, Directory.GetFiles(dir).Length);
 		}
